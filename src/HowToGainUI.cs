@@ -1,0 +1,59 @@
+using UnityEngine;
+
+/// <summary>
+/// Shows where an item can be obtained, and opens the store focused on it.
+/// </summary>
+public class HowToGainUI : MonoBehaviour
+{
+    [Header("UI")]
+    public UI2DSprite iconSprite;
+    public UILabel clothName;
+    public GameObject nonoSpriteObj;
+    [Header("IntroductionInfo")]
+    public UISprite[] introducBG;
+    public UILabel[] introducLbl;
+
+    ClothesItem _clothInfo;
+
+    public ClothStoreUI storeUI;
+
+    public void CallStart()
+    {
+        _clothInfo = Modules.currentSelectCloth;
+        // The ownership key is built from the ClothesType name for the current type tag, so it
+        // only matches the store's key while listTypeString equals that enum name.
+        if(PlayerPrefs.GetInt(System.Enum.GetName(typeof(ClothesType), Modules.currentClothTypeTag) + "_" + _clothInfo.clothName, 0 )== 1)
+        {
+            nonoSpriteObj.SetActive(false);
+        }
+        else
+        {
+            nonoSpriteObj.SetActive(true);
+        }
+
+        iconSprite.sprite2D= _clothInfo.uiIcon;
+        clothName.text= _clothInfo.clothName;
+        introducLbl[0].text=  System.Enum.GetName(typeof(ClothesFeatures),  _clothInfo.attributesList[0].clotheFeature);
+        introducLbl[1].text=  System.Enum.GetName(typeof(ClothesFeatures),  _clothInfo.attributesList[1].clotheFeature);
+    }
+
+    public void HideHowToGainPanel()
+    {
+        GameSceneUI.main.HideHowToGainPanel();
+    }
+
+    public void ClothStoreClick()
+    {
+        gameObject.SetActive(false);
+        AudioManager.main.PlayMainBackground();
+        // showDefault is set before the store is activated, because the store's OnEnable reads it
+        // to pick the current item instead of the default.
+        storeUI.showDefault= false;
+        storeUI.gameObject.SetActive(true);
+    }
+
+    public void StageClick()
+    {
+
+    }
+}
