@@ -152,7 +152,7 @@ public class FreeDressingUI : MonoBehaviour
     /// </summary>
     public void SetSuitClick()
     {
-        AudioManager.main.PlaySound(getGressClip);
+        AudioManager.main.PlaySound(setSuitClip);
         var dressNow = player.dressNow;
         string dressClothType = string.Empty;
         foreach (ClothesType type in dressNow.Keys)

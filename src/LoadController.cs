@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using DeadMosquito.AndroidGoodies;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -86,6 +87,8 @@ public class LoadController : MonoBehaviour
 
     public void ShareButton()
     {
+        AGShare.ShareText("Share to Friends", "I find a Fashion Girl Game, the link is market://details?id="
+        + Application.identifier + " . Wish play with you.Come join me! ", true, "Share via...");
     }
 
     public void RateButton()
