@@ -1,6 +1,9 @@
 // Stand-in for Unity's audio (UnityEngine.AudioClip, AudioSource, Microphone), which can't be had
-// here. Own code, written from the game's calls; a source prints what starts and stops.
+// here. Own code, written from the game's calls; a source prints what starts and stops, and with
+// SPEAKER_WAV set, what it played of a clip with samples is written there when it stops.
 using System;
+using System.IO;
+using System.Text;
 
 namespace UnityEngine
 {
@@ -63,6 +66,9 @@ namespace UnityEngine
         public void Stop()
         {
             if (!playing) return;
+            string speaker = Environment.GetEnvironmentVariable("SPEAKER_WAV");
+            if (speaker != null && clip != null && clip.samples > 0)
+                Wav.Write(speaker, clip.data, Math.Min((int)(time * clip.frequency), clip.samples), clip.frequency);
             playing = false;
             Console.WriteLine("[audio] " + name + " stops");
         }
@@ -94,16 +100,106 @@ namespace UnityEngine
         }
     }
 
-    // No microphone is here: there are no devices.
+    // A microphone fed by the WAV file (16-bit PCM) that MIC_WAV names: one device while it is set,
+    // none without it. The file is the room's sound from the first Start on, silence after its
+    // end; a clip that Start returns fills with it as simulated time passes, wrapping when looping.
     public static class Microphone
     {
-        public static string[] devices { get { return new string[0]; } }
+        static string loadedPath;
+        static float[] input;
+        static int inputRate;
+        static float origin = -1;
+        static AudioClip recording;
+        static bool looping;
+        static float startedAt;
+        static int written;
 
-        public static AudioClip Start(string deviceName, bool loop, int lengthSec, int frequency) { return null; }
-        public static void End(string deviceName) { }
-        public static bool IsRecording(string deviceName) { return false; }
-        public static int GetPosition(string deviceName) { return 0; }
+        public static string[] devices { get { return Environment.GetEnvironmentVariable("MIC_WAV") == null ? new string[0] : new[] { "Microphone" }; } }
 
-        internal static void Advance() { }
+        public static AudioClip Start(string deviceName, bool loop, int lengthSec, int frequency)
+        {
+            string path = Environment.GetEnvironmentVariable("MIC_WAV");
+            if (path != loadedPath)
+            {
+                loadedPath = path;
+                input = Wav.Read(path, out inputRate);
+                origin = -1;
+            }
+            if (origin < 0) origin = Time.time;
+            recording = AudioClip.Create("Microphone", lengthSec * frequency, 1, frequency, false);
+            looping = loop;
+            startedAt = Time.time;
+            written = 0;
+            return recording;
+        }
+
+        public static void End(string deviceName) { recording = null; }
+        public static bool IsRecording(string deviceName) { return recording != null; }
+        public static int GetPosition(string deviceName) { return recording == null ? 0 : written % recording.samples; }
+
+        // Called every frame: writes what the room sounded like up to now.
+        internal static void Advance()
+        {
+            if (recording == null) return;
+            int now = (int)((Time.time - startedAt) * recording.frequency);
+            for (; written < now; written++)
+            {
+                if (!looping && written == recording.samples)
+                {
+                    recording = null;
+                    return;
+                }
+                int j = (int)((startedAt - origin + (double)written / recording.frequency) * inputRate);
+                recording.data[written % recording.samples] = j < input.Length ? input[j] : 0;
+            }
+        }
+    }
+
+    // 16-bit PCM WAV files, mono on writing, the first channel on reading.
+    public static class Wav
+    {
+        internal static float[] Read(string path, out int rate)
+        {
+            byte[] b = File.ReadAllBytes(path);
+            int channels = 1;
+            rate = 44100;
+            for (int i = 12; i + 8 <= b.Length; i += 8 + BitConverter.ToInt32(b, i + 4))
+            {
+                string chunk = Encoding.ASCII.GetString(b, i, 4);
+                if (chunk == "fmt ")
+                {
+                    channels = BitConverter.ToInt16(b, i + 10);
+                    rate = BitConverter.ToInt32(b, i + 12);
+                }
+                else if (chunk == "data")
+                {
+                    int count = Math.Min(BitConverter.ToInt32(b, i + 4), b.Length - i - 8) / (2 * channels);
+                    var samples = new float[count];
+                    for (int k = 0; k < count; k++) samples[k] = BitConverter.ToInt16(b, i + 8 + k * 2 * channels) / 32768f;
+                    return samples;
+                }
+            }
+            return new float[0];
+        }
+
+        public static void Write(string path, float[] samples, int count, int rate)
+        {
+            using (var w = new BinaryWriter(File.Create(path)))
+            {
+                w.Write(Encoding.ASCII.GetBytes("RIFF"));
+                w.Write(36 + count * 2);
+                w.Write(Encoding.ASCII.GetBytes("WAVEfmt "));
+                w.Write(16);
+                w.Write((short)1);
+                w.Write((short)1);
+                w.Write(rate);
+                w.Write(rate * 2);
+                w.Write((short)2);
+                w.Write((short)16);
+                w.Write(Encoding.ASCII.GetBytes("data"));
+                w.Write(count * 2);
+                for (int k = 0; k < count; k++) w.Write((short)(Math.Clamp(samples[k], -1f, 1f) * 32767));
+            }
+        }
     }
 }
