@@ -267,7 +267,7 @@ namespace UnityEngine
             frame++;
             Microphone.Advance();
             List<Behaviour> live = all.OfType<Behaviour>().Where(b => !b.destroyed).ToList();
-            foreach (Behaviour b in live.Where(b => !b.started))
+            foreach (Behaviour b in live)
                 if (b.on && !b.started)
                 {
                     b.started = true;
