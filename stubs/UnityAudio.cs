@@ -155,7 +155,7 @@ namespace UnityEngine
         }
     }
 
-    // 16-bit PCM WAV files, mono on writing, the first channel on reading.
+    // 16-bit PCM WAV files, mono on writing, the first channel on reading; chunks are padded to even sizes.
     public static class Wav
     {
         internal static float[] Read(string path, out int rate)
@@ -163,7 +163,7 @@ namespace UnityEngine
             byte[] b = File.ReadAllBytes(path);
             int channels = 1;
             rate = 44100;
-            for (int i = 12; i + 8 <= b.Length; i += 8 + BitConverter.ToInt32(b, i + 4))
+            for (int i = 12; i + 8 <= b.Length; i += 8 + (BitConverter.ToInt32(b, i + 4) + 1 & ~1))
             {
                 string chunk = Encoding.ASCII.GetString(b, i, 4);
                 if (chunk == "fmt ")
