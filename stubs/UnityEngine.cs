@@ -74,8 +74,7 @@ namespace UnityEngine
             {
                 List<GameObject> tree = g.Tree();
                 g.destroyed = true;
-                foreach (GameObject x in tree)
-                    foreach (Behaviour b in x.components.OfType<Behaviour>().ToList()) b.Sync();
+                EngineLoop.Refresh(g);
                 foreach (GameObject x in tree)
                 {
                     x.destroyed = true;
