@@ -18,7 +18,7 @@ public static class Scenes
         new[] { "AmyTop 0 Lovely:B Fresh:C", "RoseTop 300 Lovely:A Cool:B", "LunaTop 500 Sexy:A Elegant:A Cool:S" },
         new[] { "AmyJeans 0 Cool:C Fresh:C", "RoseSkirt 250 Lovely:B Fresh:A", "LunaPants 450 Elegant:A Sexy:S" },
         new[] { "AmySneakers 0 Fresh:B Cool:B", "RoseFlats 150 Lovely:B Elegant:C", "LunaHeels 350 Sexy:A Elegant:B Cool:A" },
-        new[] { "AmyEarrings 0 Lovely:C Elegant:C", "RoseStuds 100 Fresh:B Lovely:B", "LunaHoops 300 Cool:B Sexy:B Elegant:A" },
+        new[] { "AmyEarrings 0 Lovely:C Elegant:C", "RoseStuds 100 Fresh:B", "LunaHoops 300 Cool:B Sexy:B Elegant:A" },
     };
 
     static readonly List<GameObject> sceneRoots = new List<GameObject>();
@@ -81,7 +81,7 @@ public static class Scenes
         Root("MissionsController").AddComponent<MissionsController>().chapterMissions = new List<Mission>
         {
             Stage("Campus Day", 10, 100, ClothesType.Tops, 1, ClothesFeatures.Lovely, ClothesFeatures.Fresh, ClothesFeatures.Cool),
-            Stage("City Walk", 15, 200, ClothesType.Pants, 2, ClothesFeatures.Elegant, ClothesFeatures.Cool, ClothesFeatures.Sexy),
+            Stage("City Walk", 15, 200, ClothesType.Pants, 2, ClothesFeatures.Elegant, ClothesFeatures.Cool),
             Stage("Night Party", 20, 300, ClothesType.Earring, 2, ClothesFeatures.Sexy, ClothesFeatures.Elegant, ClothesFeatures.Lovely),
         };
 

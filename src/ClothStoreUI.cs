@@ -82,11 +82,12 @@ public class ClothStoreUI : MonoBehaviour
 
     private void OnEnable() {
         // With showDefault, the first tab and default item are shown, and passing false hides the
-        // buy button.
+        // buy button. With everything owned there is no default item to show.
         if(showDefault)
         {
             TabButtonClick("0");
-            ReviewClothInfo(defaultClothItem.GetComponent<StoreItemUI>().thisClothInfo, defaultClothItem.GetComponent<StoreItemUI>(),false);
+            if(defaultClothItem != null)
+                ReviewClothInfo(defaultClothItem.GetComponent<StoreItemUI>().thisClothInfo, defaultClothItem.GetComponent<StoreItemUI>(),false);
             return;
         }
 
@@ -122,9 +123,15 @@ public class ClothStoreUI : MonoBehaviour
         iconSprite.sprite2D = _clothInfo.uiIcon;
         clothName.text = _clothInfo.clothName;
         clothIntroductionString.text = _clothInfo.introduction;
-        // This expects every item to have at least two attributes.
-        introducLbl[0].text=  System.Enum.GetName(typeof(ClothesFeatures),  _clothInfo.attributesList[0].clotheFeature);
-        introducLbl[1].text=  System.Enum.GetName(typeof(ClothesFeatures),  _clothInfo.attributesList[1].clotheFeature);
+        // The first two attributes get badges; a badge with no attribute behind it is hidden.
+        for(int i= 0; i < 2; i++)
+        {
+            bool hasAttribute = i < _clothInfo.attributesList.Count;
+            introducBG[i].gameObject.SetActive(hasAttribute);
+            introducLbl[i].gameObject.SetActive(hasAttribute);
+            if(hasAttribute)
+                introducLbl[i].text=  System.Enum.GetName(typeof(ClothesFeatures),  _clothInfo.attributesList[i].clotheFeature);
+        }
     }
 
     public void TabButtonClick(string _tag)
@@ -168,15 +175,15 @@ public class ClothStoreUI : MonoBehaviour
 
     /// <summary>
     /// Coins are checked against the price before deducting, and the purchase is saved under the
-    /// same key used for the listing.
+    /// same key used for the listing: the selected row's type, whichever tab is open.
     /// </summary>
     public void ConfirmBuy()
     {
         if(GameData.Coins >= thisClothInfo.clothPrice )
         {
-            Debug.Log("------ConfirmBuy-----" + clothesPool.listClothLoad[currentType].listTypeString + "_" + thisClothInfo.clothName);
+            Debug.Log("------ConfirmBuy-----" + selectCloth.listTypeString + "_" + thisClothInfo.clothName);
            GameData.Coins -= thisClothInfo.clothPrice;
-           PlayerPrefs.SetInt(clothesPool.listClothLoad[currentType].listTypeString + "_"+ thisClothInfo.clothName, 1);
+           PlayerPrefs.SetInt(selectCloth.listTypeString + "_"+ thisClothInfo.clothName, 1);
            confirmPanel.SetActive(false);
            buyButton.SetActive( false );
            selectCloth.UpdateStatus();

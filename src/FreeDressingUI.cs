@@ -166,10 +166,11 @@ public class FreeDressingUI : MonoBehaviour
         setSavedAnim.SetTrigger("Show");
 
         // Turning the particle object off and back on restarts the effect even when it is still
-        // playing from an earlier save.
+        // playing from an earlier save; the earlier save's timer is stopped so it does not hide it.
         suitParticle.gameObject.SetActive(false);
         suitParticle.gameObject.SetActive(true);
         suitParticle.Play();
+        StopAllCoroutines();
         StartCoroutine(HideParticle());
     }
 

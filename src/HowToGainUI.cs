@@ -33,8 +33,15 @@ public class HowToGainUI : MonoBehaviour
 
         iconSprite.sprite2D= _clothInfo.uiIcon;
         clothName.text= _clothInfo.clothName;
-        introducLbl[0].text=  System.Enum.GetName(typeof(ClothesFeatures),  _clothInfo.attributesList[0].clotheFeature);
-        introducLbl[1].text=  System.Enum.GetName(typeof(ClothesFeatures),  _clothInfo.attributesList[1].clotheFeature);
+        // A badge with no attribute behind it is hidden.
+        for(int i= 0; i < 2; i++)
+        {
+            bool hasAttribute = i < _clothInfo.attributesList.Count;
+            introducBG[i].gameObject.SetActive(hasAttribute);
+            introducLbl[i].gameObject.SetActive(hasAttribute);
+            if(hasAttribute)
+                introducLbl[i].text=  System.Enum.GetName(typeof(ClothesFeatures),  _clothInfo.attributesList[i].clotheFeature);
+        }
     }
 
     public void HideHowToGainPanel()
@@ -45,7 +52,7 @@ public class HowToGainUI : MonoBehaviour
     public void ClothStoreClick()
     {
         gameObject.SetActive(false);
-        AudioManager.main.PlayMainBackground();
+        AudioManager.main.PlayStoreBackground();
         // showDefault is set before the store is activated, because the store's OnEnable reads it
         // to pick the current item instead of the default.
         storeUI.showDefault= false;

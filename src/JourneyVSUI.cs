@@ -49,8 +49,8 @@ public class JourneyVSUI : MonoBehaviour
 
     public void CallStart()
     {
-        // targetFeatures must be at least as long as the mission's attribute list. Slots past that
-        // list keep their earlier values and are still scored.
+        // One slot per style of the mission, so only this stage's styles are scored.
+        targetFeatures = new ClothesFeatures[Modules.currentMission.attribute.Count];
         for(int i= 0; i < Modules.currentMission.attribute.Count; i++)
         {
             targetFeatures[i]= Modules.currentMission.attribute[i].clotheFeature;

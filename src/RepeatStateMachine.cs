@@ -107,7 +107,7 @@ public class RepeatStateMachine : MonoBehaviour
         set
         {
             //Prevents from switching to the same state
-            if (state.currentState == value)
+            if (Equals(state.currentState, value))
             {
                 return;
             }
@@ -309,7 +309,7 @@ public class RepeatStateMachine : MonoBehaviour
 
     void Listen_StateUpdate()
     {
-        if (!PlayerAni.IsCanSpeak())
+        if ((bool)PlayerAni && !PlayerAni.IsCanSpeak())
         {
             currentState = AnimalsStates.PlayAction;
             return;
@@ -394,6 +394,12 @@ public class RepeatStateMachine : MonoBehaviour
     {
         //从原音乐中提出数据
         AudioSouceSet.GetOutputData(m_dataForCalAvgVol, 0);
+        // The mouth follows the peak of what is playing, dragged down as in CalAvgVol.
+        float avgVolTemp = 0.0f;
+        foreach (float sample in m_dataForCalAvgVol)
+            if (avgVolTemp < Mathf.Abs(sample))
+                avgVolTemp = Mathf.Abs(sample);
+        _AvgVol_Dragged = _AvgVol_Dragged > avgVolTemp ? Math.Max(_AvgVol_Dragged - Time.deltaTime, 0) : avgVolTemp;
         _Had_Ply_Secs = AudioSouceSet.time;
         // Mouth openness from 0 to 1, e.g. min 0, max 0.4 and level 0.1 give 0.25.
         _TalkValNormal = Mathf.Clamp01((_AvgVol_Dragged - _TalkMinBound) / (_TalkMaxBound - _TalkMinBound));

@@ -229,6 +229,8 @@ namespace UnityEngine
             EngineLoop.timers.Add(timer);
             EngineLoop.Step(timer);
         }
+
+        public void StopAllCoroutines() { EngineLoop.timers.RemoveAll(t => t.owner == this && t.routine != null); }
     }
 
     public class WaitForSeconds

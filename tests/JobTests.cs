@@ -108,6 +108,15 @@ public class JobTests : GameTest
     {
         Play();
         Click("GameSceneUI", "ShowWardrobePanel");
+        // RoseStuds has one attribute: its second badge is hidden in how to gain and in the store.
+        Click("wardrobePanel", "TabButtonClick", 4);
+        Click("RoseStuds", "HowToGainButtonClick");
+        Assert.Null(Get("introducLbl1", "HowGainPanel"));
+        Click("HowGainPanel", "ClothStoreClick");
+        Assert.Equal("RoseStuds", Text("clothName", "ClothStorePanel"));
+        Assert.Null(Get("introducLbl1", "ClothStorePanel"));
+        Click("ClothStorePanel", "HideClothStorePanel");
+        Click("GameSceneUI", "ShowWardrobePanel");
         Click("wardrobePanel", "TabButtonClick", 3);
         Click("LunaHeels", "HowToGainButtonClick");
         Assert.Equal("LunaHeels", Text("clothName", "HowGainPanel"));
@@ -142,6 +151,22 @@ public class JobTests : GameTest
         Click("GameSceneUI", "ShowFreeDressingPanel");
         Click("freeDressingPanel", "TabButtonClick", 1);
         Assert.Equal("2. ", Row<FreeDressingClothItemUI>("RoseTop").clothNo.text);
+
+        // Bought with another tab open, it is still owned as a top.
+        Click("GameSceneUI", "ShowStorePanel");
+        Click("ClothStorePanel", "TabButtonClick", 1);
+        Click("LunaTop", "SelectCloth");
+        Click("ClothStorePanel", "TabButtonClick", 2);
+        Click("buyButton", "BuyCloth");
+        Click("confirmPanel", "ConfirmBuy");
+        Assert.Equal(1, PlayerPrefs.GetInt("Tops_LunaTop", 0));
+
+        // With everything owned, the store opens on an empty list.
+        foreach (ListTypeCloth list in Modules.clothesPool.listClothLoad)
+            foreach (GameObject cloth in list.listCloth)
+                PlayerPrefs.SetInt(list.listTypeString + "_" + cloth.name, 1);
+        Play();
+        Assert.DoesNotContain("Exception", Printed(() => Click("GameSceneUI", "ShowStorePanel")));
     }
 
     [Fact]
@@ -188,6 +213,13 @@ public class JobTests : GameTest
         Assert.Equal("Score_D", Sprite("overScoreSprite"));
         Click("JourneyVSPanel", "BackMainPanel");
         Assert.NotNull(Get("stageButton1"));
+
+        // City Walk asks for Elegant and Cool only: Campus Day's third style is not scored again.
+        Click("stageButton1", "ShowJourneyPlayPanel", 1);
+        Click("JourneyPlayPanel", "StartJourneyClick");
+        Click("GetDressBtn", "GetDressClick");
+        Host.Wait(12);
+        Assert.Equal("2000", Text("failScoreLbl"));
     }
 
     [Fact]
@@ -201,14 +233,27 @@ public class JobTests : GameTest
         Click("GameSceneUI", "ShowTalkingPanel");
         Host.Wait(4);
         Assert.Equal("Speak", Text("statelbl"));
-        Host.Wait(4);
+        // Her mouth follows the take as it plays.
+        RepeatStateMachine machine = Modules.runPlayer.GetComponent<PlayerController>().repeatMachine;
+        Assert.Equal(0, machine._TalkValNormal, 1);
+        Host.Wait(1);
+        Assert.True(machine._TalkValNormal > 0.9f);
+        Host.Wait(3);
         Assert.Equal("Idle", Text("statelbl"));
         // 0.5 s kept before the sound, 2 s of sound, and the quiet tail.
         byte[] take = File.ReadAllBytes(speaker);
         Assert.InRange((take.Length - 44) / 2, 28000, 32000);
         Assert.True(System.BitConverter.ToInt16(take, 44 + 2 * 15000) != 0);
         Click("GameSceneUI", "ShowMainPanel");
-        Assert.Equal("Stop", Modules.runPlayer.GetComponent<PlayerController>().repeatMachine.statelbl.text);
+        Assert.Equal("Stop", machine.statelbl.text);
+
+        // A scene without the girl's animation controller still repeats.
+        System.Environment.SetEnvironmentVariable("MIC_WAV", Wave("talk-again", 1, 2, 2));
+        Play();
+        Object.DestroyImmediate(Modules.runPlayer.GetComponent<PlayerController>().girlAnim.GetComponent<PlayerAniController>());
+        Click("GameSceneUI", "ShowTalkingPanel");
+        Host.Wait(4);
+        Assert.Equal("Speak", Text("statelbl"));
     }
 
     [Fact]
