@@ -228,7 +228,7 @@ public class RepeatStateMachine : MonoBehaviour
 
     void Idle_EnterState()
     {
-        if ((bool)PlayerAni)
+        if (PlayerAni)
         {
             PlayerAni.SetListenState(false);
             PlayerAni.SetSpeakState(false);
@@ -266,7 +266,7 @@ public class RepeatStateMachine : MonoBehaviour
 
     void Listen_EnterState()
     {
-        if ((bool)PlayerAni)
+        if (PlayerAni)
         {
             PlayerAni.SetListenState(true);
         }
@@ -309,7 +309,7 @@ public class RepeatStateMachine : MonoBehaviour
 
     void Listen_StateUpdate()
     {
-        if ((bool)PlayerAni && !PlayerAni.IsCanSpeak())
+        if (PlayerAni && !PlayerAni.IsCanSpeak())
         {
             currentState = AnimalsStates.PlayAction;
             return;
@@ -339,7 +339,7 @@ public class RepeatStateMachine : MonoBehaviour
 
     void Listen_ExitState()
     {
-        if ((bool)PlayerAni)
+        if (PlayerAni)
         {
             PlayerAni.SetListenState(false);
         }
@@ -347,7 +347,7 @@ public class RepeatStateMachine : MonoBehaviour
 
     void Speak_EnterState()
     {
-        if ((bool)PlayerAni)
+        if (PlayerAni)
         {
             PlayerAni.SetSpeakState(true);
 
@@ -414,7 +414,7 @@ public class RepeatStateMachine : MonoBehaviour
 
     void Speak_ExitState()
     {
-        if ((bool)PlayerAni)
+        if (PlayerAni)
         {
             PlayerAni.SetSpeakState(false);
         }
@@ -426,7 +426,7 @@ public class RepeatStateMachine : MonoBehaviour
     #region PlayAction
     void PlayAction_EnterState()
     {
-        if ((bool)PlayerAni)
+        if (PlayerAni)
         {
             PlayerAni.SetSpeakState(false);
             PlayerAni.SetListenState(false);
@@ -439,7 +439,7 @@ public class RepeatStateMachine : MonoBehaviour
     /// </summary>
     void PlayAction_StateUpdate()
     {
-        if ((bool)PlayerAni && PlayerAni.IsCanSpeak())
+        if (PlayerAni && PlayerAni.IsCanSpeak())
         {
             currentState = AnimalsStates.Idle;
         }
