@@ -148,7 +148,7 @@ public class FreeDressingUI : MonoBehaviour
 
     /// <summary>
     /// Saves the current outfit as the set: one "Suit_&lt;type&gt;" key per worn type, the worn
-    /// type names as a comma-ended list (for example "Top,Shoes,"), and the SetSuit flag.
+    /// type names as a comma-ended list (for example "Tops,Shoes,"), and the SetSuit flag.
     /// </summary>
     public void SetSuitClick()
     {
