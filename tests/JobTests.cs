@@ -1,4 +1,4 @@
-// One short test a job (J1-J14), through the example's scenes and the handlers a click calls.
+// One short test a job, through the example's scenes and the handlers a click calls.
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -6,7 +6,7 @@ using Xunit;
 public class JobTests : GameTest
 {
     [Fact]
-    public void J1_LoadingGivesTheStartAndFillsTheBarBeforePlay()
+    public void LoadingGivesTheStartAndFillsTheBarBeforePlay()
     {
         Scenes.Start();
         Host.Wait(1.3f);
@@ -24,7 +24,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J2_MainMenuShowsCoinsStaminaAndOpenStages()
+    public void MainMenuShowsCoinsStaminaAndOpenStages()
     {
         Play();
         Assert.Equal("1000", Text("coinsLbl"));
@@ -35,7 +35,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J3_CoinsBuyStamina()
+    public void CoinsBuyStamina()
     {
         Play();
         Click("mainPanel", "AddLife");
@@ -46,7 +46,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J4_AFinishedVideoPays100Coins()
+    public void AFinishedVideoPays100Coins()
     {
         Play();
         Click("addCoinBtn", "AddCoins");
@@ -59,7 +59,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J5_SwitchesAreKeptAcrossRuns()
+    public void SwitchesAreKeptAcrossRuns()
     {
         Play();
         Click("GameSceneUI", "ShowSettingPanel");
@@ -75,7 +75,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J6_WardrobeShowsOwnedAndLockedClothes()
+    public void WardrobeShowsOwnedAndLockedClothes()
     {
         Play();
         Click("GameSceneUI", "ShowWardrobePanel");
@@ -87,7 +87,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J7_ClothDetailsShowTheItemAndItsAttributes()
+    public void ClothDetailsShowTheItemAndItsAttributes()
     {
         Play();
         Click("GameSceneUI", "ShowWardrobePanel");
@@ -104,7 +104,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J8_HowToGainOpensTheStoreOnTheItem()
+    public void HowToGainOpensTheStoreOnTheItem()
     {
         Play();
         Click("GameSceneUI", "ShowWardrobePanel");
@@ -128,7 +128,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J9_ABoughtClothIsOwnedInWardrobeHowToGainAndDressing()
+    public void ABoughtClothIsOwnedInWardrobeHowToGainAndDressing()
     {
         Play();
         Click("GameSceneUI", "ShowStorePanel");
@@ -170,7 +170,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J10_TheSavedSetIsWornWhenTheGameStartsAgain()
+    public void TheSavedSetIsWornWhenTheGameStartsAgain()
     {
         Play();
         Click("GameSceneUI", "ShowFreeDressingPanel");
@@ -185,7 +185,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J11_TheBriefingShowsTheStageAndStartsDressing()
+    public void TheBriefingShowsTheStageAndStartsDressing()
     {
         Play();
         Click("stageButton0", "ShowJourneyPlayPanel", 0);
@@ -202,7 +202,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J12_AnOutfitOf6000WinsTheStage()
+    public void AnOutfitOf6000WinsTheStage()
     {
         Play();
         PlayStage("AmyHair", "AmyTop", "AmyJeans", "AmySneakers");
@@ -223,7 +223,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J13_TheGirlRepeatsWhatTheMicrophoneHeard()
+    public void TheGirlRepeatsWhatTheMicrophoneHeard()
     {
         string speaker = Path.Combine(Path.GetTempPath(), "dressup-tests-speaker.wav");
         File.Delete(speaker);
@@ -257,7 +257,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J14_ShareRateAndMoreFromBothScenes()
+    public void ShareRateAndMoreFromBothScenes()
     {
         Scenes.Start();
         string load = Printed(() =>
